@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// the player's movement; switched off when the player dies
+public class PlayerController : MonoBehaviour
+{
+}
