@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public static class Level1
 {
-    // hands the builder to SceneManager, loads the scene and runs its first frame
+    // loads the scene and runs its first frame
     public static void Load()
     {
         SceneManager.builder = Build;
@@ -107,18 +107,13 @@ public static class Level1
         Make("Feet", 0, 0.5f, "PlayerFeet", player).AddComponent<Collider2D>();
         Make("Head", 0, 1.5f, "Untagged", player).AddComponent<HeadController>().gameObject.AddComponent<Collider2D>();
 
-        for (int i = 1; i <= 2; i++)
-        {
-            GameObject enemy = Make("Enemy" + i, 10 * i, 1, "Enemy");
-            enemy.AddComponent<Collider2D>();
-            GameObject enemyHead = Make("Enemy" + i + "Head", 10 * i, 1.5f, "Untagged", enemy);
-            enemyHead.AddComponent<Collider2D>();
-            // its [SerializeField] field
-            typeof(EnemyHeadController).GetField("enemy", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(enemyHead.AddComponent<EnemyHeadController>(), enemy);
-
-            GameObject crate = Make("Crate" + i, 5 * i, 4);
-            Make("Crate" + i + "Breakable", 5 * i, 4, "Breakable", crate).AddComponent<Collider2D>();
-        }
+        GameObject enemy = Make("Enemy1", 10, 1, "Enemy");
+        enemy.AddComponent<Collider2D>();
+        GameObject enemyHead = Make("Enemy1Head", 10, 1.5f, "Untagged", enemy);
+        enemyHead.AddComponent<Collider2D>();
+        // its [SerializeField] field
+        typeof(EnemyHeadController).GetField("enemy", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(enemyHead.AddComponent<EnemyHeadController>(), enemy);
+        Make("Crate1Breakable", 5, 4, "Breakable", Make("Crate1", 5, 4)).AddComponent<Collider2D>();
         Make("Boss", 50, 2, "Boss1").AddComponent<Collider2D>();
 
         Make("Garbage", 0, -20).AddComponent<GarbageController>().gameObject.AddComponent<Collider2D>();

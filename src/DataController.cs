@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -18,7 +21,7 @@ public class DataController : MonoBehaviour
         {
             instance = this;
 
-            binaryFormatter = new BinaryFormatter();
+            binaryFormatter = new BinaryFormatter { Binder = new SaveBinder() };
             dataFilePath = Application.persistentDataPath + "/Dino_Game.dat";
         }
     }
@@ -40,6 +43,15 @@ public class DataController : MonoBehaviour
         using (FileStream fileStream = new FileStream(dataFilePath, FileMode.Create))
         {
             binaryFormatter.Serialize(fileStream, data);
+        }
+    }
+
+    // only the save's own types: a file that names others is refused
+    class SaveBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            return Array.Find(new[] { typeof(GameData), typeof(LevelData), typeof(List<LevelData>) }, type => type.FullName == typeName) ?? throw new SerializationException(typeName);
         }
     }
 }

@@ -192,6 +192,7 @@ public class GameController : MonoBehaviour
     {
         // un - pause time
         isPaused = false;
+        CancelInvoke("SetPause");
 
         if (ui.panelMobileUi.activeInHierarchy == false)
         {

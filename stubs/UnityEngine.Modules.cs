@@ -25,7 +25,7 @@ namespace UnityEngine.SceneManagement
     {
         static Scene activeScene;
 
-        // builds a scene by its name; the start hands it in, as Unity's scene files
+        // the start's scene builder, in place of Unity's scene files
         public static Action<string> builder;
 
         public static Scene GetActiveScene() => activeScene;

@@ -42,7 +42,6 @@ public class Object
         GameObject g = new GameObject(original.name) { tag = original.tag };
         g.transform.position = original.transform.position + offset;
         g.transform.parent = parent;
-        // a prefab never runs, so its fields hold just what its asset serializes
         foreach (Component c in original.GetComponents<Component>().Where(c => !(c is Transform)))
             g.Add((Component)c.MemberwiseClone());
         foreach (Transform child in original.transform)
@@ -152,7 +151,8 @@ public class MonoBehaviour : Behaviour
         return m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
     }
 
-    public void Invoke(string methodName, float time) => Host.Later(time, this, () => Call(methodName, null));
+    public void Invoke(string methodName, float time) => Host.Later(time, this, () => Call(methodName, null), methodName);
+    public void CancelInvoke(string methodName) => Host.timers.RemoveAll(t => t.owner == this && t.name == methodName);
 
     public void StartCoroutine(string methodName, object value) => Resume((IEnumerator)Call(methodName, value));
 
@@ -278,10 +278,10 @@ public static class Host
     public static readonly List<GameObject> scene = new List<GameObject>();
     // keys down in the next frame
     public static readonly List<KeyCode> pressed = new List<KeyCode>();
-    static readonly List<(float time, Object owner, Action action)> timers = new List<(float, Object, Action)>();
+    internal static readonly List<(float time, Object owner, Action action, string name)> timers = new List<(float, Object, Action, string)>();
     static float time;
 
-    internal static void Later(float delay, Object owner, Action action) => timers.Add((time + delay, owner, action));
+    internal static void Later(float delay, Object owner, Action action, string name = null) => timers.Add((time + delay, owner, action, name));
 
     public static void Step(float seconds)
     {
@@ -312,7 +312,7 @@ public static class Host
 
     static List<MonoBehaviour> Behaviours() => scene.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
 
-    // the running scene ends: OnDisable to every component, then every object is gone
+    // OnDisable to every component, then every object is gone
     public static void EndScene()
     {
         List<GameObject> roots = scene.Where(g => g.transform.parent == null).ToList();

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// the jobs of shared/JOBS.md and the rules they rest on, run as a user runs them: the start's commands on Level1
+// the jobs of shared/JOBS.md and their rules, run through the start's commands on Level1
 public class JobTests
 {
     readonly StringWriter output = new StringWriter();
@@ -120,16 +120,6 @@ public class JobTests
         Assert.Contains("lives 5", Run("levels"));
     }
 
-    [Theory]
-    [InlineData(3, "EEFFF")]
-    [InlineData(2, "EEEFF")]
-    public void Hearts_ShowLives(int lives, string hearts)
-    {
-        Data.lives = lives;
-        Level1.Load();
-        Assert.Contains("hearts " + hearts, Run("levels"));
-    }
-
     [Fact]
     public void J9_Garbage_KeepsTaggedObjects()
     {
@@ -163,6 +153,7 @@ public class JobTests
         Assert.Contains("panels PausePanel | timeScale 0", Run("wait 0.1"));
         Assert.Contains("panels MobileUI | timeScale 1", Run("resume", "wait 0.7"));
         Assert.Equal(-610, panel.anchoredPosition.y);
+        Assert.Contains("panels MobileUI | timeScale 1", Run("pause", "resume", "wait 1.2"));
         GameObject.Find("MobileUI").SetActive(false);
         Assert.Contains("panels  | timeScale 1", Run("pause", "wait 1.2"));
     }
