@@ -47,7 +47,7 @@ public class DataController : MonoBehaviour
     }
 
     // only the save's own types: a file that names others is refused
-    class SaveBinder : SerializationBinder
+    private class SaveBinder : SerializationBinder
     {
         public override Type BindToType(string assemblyName, string typeName)
         {
