@@ -11,7 +11,7 @@ public class HeadController : MonoBehaviour
             SFXController.instance.ShowTileBreakingEffect(collision.gameObject.transform.parent.transform.position);
 
             // stop the player's movement
-            base.gameObject.transform.parent.transform.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            gameObject.transform.parent.transform.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 
             // destroy tile
             Destroy(collision.gameObject.transform.parent.gameObject);
