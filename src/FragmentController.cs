@@ -11,7 +11,7 @@ public class FragmentController : MonoBehaviour
     {
         rb = GetComponent<Rigidbody2D>();
 
-        rb.AddForce((Vector2) jumpForce);
+        rb.AddForce(jumpForce);
 
         // play audio
         AudioController.instance.BreakCrates(transform.position);
