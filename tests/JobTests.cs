@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// the jobs of shared/JOBS.md and their rules, run through the start's commands on Level1
+// the game's jobs and their rules, run through the start's commands on Level1
 public class JobTests
 {
     readonly StringWriter output = new StringWriter();
@@ -36,7 +36,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_StartLevel_FirstBootThenSavedGame()
+    public void StartLevel_FirstBootThenSavedGame()
     {
         string text = Run("levels");
         Assert.Contains("lives 5\nLevel1: unlocked True, stars 0, coins 0, crates 0, score 0\nLevel2: unlocked False", text);
@@ -52,14 +52,14 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_Coin()
+    public void CollectCoin()
     {
         Assert.Contains("coins x 1 | crates x 0 | Score: 10 |", Run("coin"));
         Assert.Contains("coins 1, crates 0, score 10", Run("levels"));
     }
 
     [Fact]
-    public void J3_ThirdCrate_CompletesLevel()
+    public void ThirdCrate_CompletesLevel()
     {
         Assert.Contains("crates x 3 | Score: 300 | hearts FFFFF | panels MobileUI |", Run("crate", "crate", "wait 1.5", "crate", "wait 0.8"));
         Assert.Contains("panels LevelCompletePanel | timeScale 1", Run("wait 2"));
@@ -67,14 +67,14 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_ScoreItem()
+    public void ScoreItem()
     {
         Assert.Contains("score 50", Run("bigcoin", "score"));
         Assert.Contains("coins 0, crates 0, score 50", Run("levels"));
     }
 
     [Fact]
-    public void J5_ShootEnemy()
+    public void ShootEnemy()
     {
         Assert.StartsWith("sound ExplosionSound at (10, 1, 20)", Run("shoot Enemy1"));
         string scene = Run("list");
@@ -83,7 +83,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_KillBoss_OpensGates()
+    public void KillBoss_OpensGates()
     {
         Assert.Contains("EnemySpawner", Run("spawner", "list"));
         string scene = Run("boss", "wait 4.8", "list");
@@ -97,7 +97,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_StompEnemy_OnlyWithFeet()
+    public void StompEnemy_OnlyWithFeet()
     {
         Assert.Contains("Enemy1 [Enemy]", Run("touch Enemy1Head Player", "list"));
         string scene = Run("touch Enemy1Head Feet", "list");
@@ -106,7 +106,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_DiedAnimation_LoseLife_Restart_ThenGameOver()
+    public void DiedAnimation_LoseLife_Restart_ThenGameOver()
     {
         Data.lives = 2;
         string scene = Run("coin", "hit", "wait 0.8", "list");
@@ -121,7 +121,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_Garbage_KeepsTaggedObjects()
+    public void Garbage_KeepsTaggedObjects()
     {
         string[] kept = { "Coin", "Enemy1", "Boss", "Enemy1Head" };
         foreach (string name in kept.Append("Bullet"))
@@ -132,7 +132,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_Head_BreaksOnlyBreakableTiles()
+    public void Head_BreaksOnlyBreakableTiles()
     {
         GameObject.Find("Player").GetComponent<Rigidbody2D>().velocity = new Vector2(1, 5);
         Assert.Contains("sound CrateBreaking at (4.5, 4, 0)\nsound CrateBreaking at (5.5, 4, 0)", Run("touch Head Coin", "touch Head Crate1Breakable"));
@@ -145,7 +145,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_PauseAndResume_OnlyFromMobileUi()
+    public void PauseAndResume_OnlyFromMobileUi()
     {
         RectTransform panel = GameController.instance.ui.panelPause.GetComponent<RectTransform>();
         Assert.Contains("panels PausePanel | timeScale 1", Run("pause", "wait 0.9"));
@@ -159,7 +159,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_Escape_ResetsSavedGame()
+    public void Escape_ResetsSavedGame()
     {
         Data.lives = 2;
         Level1.Load();
@@ -169,7 +169,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_StarsAndUnlock_Kept()
+    public void StarsAndUnlock_Kept()
     {
         Run("stars 3", "unlock Level3");
         Host.EndScene();
